@@ -1,0 +1,8 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum IXRORENConditionBinding
+    {
+        AND,
+        OR
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum IXRORENConditionType
+    {
+        CONDITION = 0,
+        EVENT = 1
+    }
+}

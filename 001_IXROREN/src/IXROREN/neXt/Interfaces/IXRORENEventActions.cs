@@ -1,0 +1,33 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum IXRORENEventActions
+    {
+        UNKNOWN,
+        DONOTHING,
+        DATA,
+        CONTROL,
+        AXIS,
+        PREDEFINED_AXIS,
+        JOYSTICK,
+        KEYBOARD,
+        PLATECOLOR,
+        LEDCOLOR,
+        CHANGESTATE,
+        SCRIPT,
+        DELAY,
+        COMMAND,
+        BUTTONLIGHT,
+        DISPLAY,
+        BUTTONMODE,
+        PLAYSOUND,
+        VIRTUALJOYSTICK,
+        TEXT2SPEECH,
+        SEPERATOR,
+        PLATEIMAGE,
+        PLATELABEL,
+        SWITCHWINDOW,
+        EXTERNAL,
+        RESTCALL,
+        LAYERMODE
+    };
+}

@@ -1,0 +1,10 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum SimulationGamestate
+    {
+        Menu,
+        Loading,
+        Briefing,
+        Flying
+    }
+}

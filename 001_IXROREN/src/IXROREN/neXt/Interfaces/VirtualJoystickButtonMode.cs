@@ -1,0 +1,8 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum VirtualJoystickButtonMode
+    {
+        NONE, PRESS, TRIGGER, RELEASE, PRESSANDRELEASE, RESPONSECURVE, CUSTOM
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public enum XmlSerilizationPurpose
+    {
+        Normal,
+        Export,
+        Cloning
+    };
+}

@@ -1,0 +1,21 @@
+namespace NetworkingDataContracts
+{
+    using Microsoft.CSharp;
+    using System.Runtime.Versioning;
+    using NetworkingDataContracts.GamePlugin;
+    using NetworkingDataContracts.vFIP;
+    using IXROREN.neXt.Interfaces;
+
+    public interface INetworkEventObj
+    {
+        object DataObject { get; }
+    }
+    public enum RemoteServiceResult
+    {
+        UNSET = 0,
+        CONNECTION_OK = 1,
+        CONNECTION_OUTDATED = 2,
+        CONNECTION_DENIED = 3,
+        CONNECTION_BUSY = 4,
+    }
+}

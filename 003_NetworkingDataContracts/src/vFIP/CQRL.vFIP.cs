@@ -1,0 +1,18 @@
+namespace NetworkingDataContracts.vFIP
+{
+    using Microsoft.CSharp;
+    using IXROREN.neXt.Interfaces;
+    using IXROREN.neXt.Interfaces.Events;
+    using System.Runtime.Versioning;
+
+    public enum VirtualDeviceType
+    {
+        UNKNOWN = 0,
+        FIP = 1,
+        BIP = 2,
+        RADIO = 3,
+        MULTI = 4,
+        JOYSTICK = 5,
+        CUSTOM = 99,
+    }
+}

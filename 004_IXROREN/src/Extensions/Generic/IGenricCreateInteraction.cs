@@ -1,0 +1,10 @@
+using IXROREN.neXt.Interfaces.Extension;
+using System.Windows;
+
+namespace IXROREN.Extensions.Generic
+{
+    public interface IGenricCreateInteraction
+    {
+        FrameworkElement CreateInteraction(AddonDeviceElement addonDeviceElement, bool asInactive = false);
+    }
+}

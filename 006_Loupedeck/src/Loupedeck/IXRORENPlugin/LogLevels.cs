@@ -1,0 +1,8 @@
+namespace Loupedeck.IXRORENPlugin
+{
+    public enum LogLevels
+    {
+        Error, Warning, Info, Verbose, Debug
+    }
+
+}
