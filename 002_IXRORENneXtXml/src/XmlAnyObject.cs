@@ -18,4 +18,35 @@ public sealed partial class XmlAnyObject<T> : IXmlSerializable where T : IXmlAny
 
     public T Value { get; set; }
     public XmlSchema GetSchema() => null;
+
+    /// <summary>
+    /// Reads the one element inside, naming a type registered with XmlSerializationManager.RegisterExtensionType, into Value.
+    /// </summary>
+    public void ReadXml(XmlReader reader) {
+        var isEmpty = reader.IsEmptyElement;
+        reader.ReadStartElement();
+        if (isEmpty) { return; }
+        if (reader.MoveToContent() == XmlNodeType.Element) {
+            var elementName = reader.LocalName;
+            var type = XmlSerializationManager.GetExtensionInterfaceType(elementName);
+            if (type != null) {
+                Value = (T)new XmlSerializer(type, new XmlRootAttribute(elementName)).Deserialize(reader);
+            } else {
+                reader.Skip();
+            }
+            reader.MoveToContent();
+        }
+        reader.ReadEndElement();
+    }
+
+    /// <summary>
+    /// Writes Value as an element named as its type was registered (its custom element name or the type's name).
+    /// </summary>
+    public void WriteXml(XmlWriter writer) {
+        if (Value == null) { return; }
+        var type = Value.GetType();
+        var noNamespace = new XmlSerializerNamespaces();
+        noNamespace.Add("", "");
+        new XmlSerializer(type, new XmlRootAttribute(XmlSerializationManager.GetExtensionElementName(type))).Serialize(writer, Value, noNamespace);
+    }
 }

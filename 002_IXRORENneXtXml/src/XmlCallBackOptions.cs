@@ -29,7 +29,7 @@ public class XmlCallBackOptions : IXmlCallBackOptions {
                 SerializeTarget = true;
                 SerializeID = false;
                 break;
-            case XmlSerilizationPurpose.Clone:
+            case XmlSerilizationPurpose.Cloning:
                 EnableCallbacks = true;
                 SerializeTarget = true;
                 SerializeID = true;

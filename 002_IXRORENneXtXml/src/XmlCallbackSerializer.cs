@@ -44,7 +44,7 @@ public class XmlCallbackSerializer : IXmlSerializer {
         } else {
             m_impl = factory.CreateSerializer(type);
         }
-        cache.Add(type, m_impl);
+        cache.TryAdd(type, m_impl);
     }
 
     public override object Deserialize(System.IO.Stream stream) {

@@ -78,6 +78,9 @@ public static class XmlSerializationManager {
         logger.Warn($"GetExtensionInterfaceType {interfaceType} : not found!");
         return null;
     }
+    internal static string GetExtensionElementName(Type implementationType) {
+        return _extensionInterfaceTypes.Where(x => x.Value == implementationType && x.Key != implementationType.Name).Select(x => x.Key).FirstOrDefault() ?? implementationType.Name;
+    }
     public static void RegisterExtensionType(Type interfaceType, Type implementationType, string customElementName = null) {
         if (!_extraTypes.ContainsKey(interfaceType)) {
             _extraTypes[interfaceType] = new HashSet<System.Type>();

@@ -49,7 +49,7 @@ namespace IXROREN.neXt.Xml
                 return false;
             }
 
-            return XNode.DeepEquals(Normalize(XDocument.Parse(left.SerializeObject(XmlSerilizationPurpose.Default)).Root), Normalize(XDocument.Parse(right.SerializeObject(XmlSerilizationPurpose.Default)).Root));
+            return XNode.DeepEquals(Normalize(XDocument.Parse(left.SerializeObject(XmlSerilizationPurpose.Normal)).Root), Normalize(XDocument.Parse(right.SerializeObject(XmlSerilizationPurpose.Normal)).Root));
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace IXROREN.neXt.Xml
         /// <returns>the xml fragment of the object</returns>
         public static string NormalizedXML(this object element)
         {
-            return Normalize(XDocument.Parse(element.SerializeObject(XmlSerilizationPurpose.Default)).Root).ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces).Replace("xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ","");
+            return Normalize(XDocument.Parse(element.SerializeObject(XmlSerilizationPurpose.Normal)).Root).ToString(SaveOptions.DisableFormatting | SaveOptions.OmitDuplicateNamespaces).Replace("xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" ","");
         }
         
         /// <summary>
@@ -100,7 +100,7 @@ namespace IXROREN.neXt.Xml
             {
                 return null;
             }
-            return Normalize(XDocument.Parse(element.SerializeObject(XmlSerilizationPurpose.Default)).Root);
+            return Normalize(XDocument.Parse(element.SerializeObject(XmlSerilizationPurpose.Normal)).Root);
         }
 
         /// <summary>
@@ -185,30 +185,55 @@ namespace IXROREN.neXt.Xml
             try
             {
                 XmlCallbackSerializer ser = XmlSerializationManager.GetCallbackSerializer(typeof(T)).WithOptions(new XmlCallBackOptions(purpose));
-                using (MemoryStream memoryStream = new MemoryStream())
-                {
-                    XmlWriter xmlWriter = XmlWriter.Create(memoryStream, new XmlWriterSettings
-                    {
-                        Encoding = new UTF8Encoding(false),
-                        Indent = true,
-                        NewLineOnAttributes = false,
-                        NamespaceHandling = NamespaceHandling.OmitDuplicates,
-                        Async = false,
-                        OmitXmlDeclaration = true,
-                    });
-
-                    using (xmlWriter)
-                    {
-                        ser.Serialize(xmlWriter, toSerialize);
-
-                        return Encoding.UTF8.GetString(memoryStream.ToArray());
-                    }
-                }
+                return Serialize(ser, toSerialize);
             }
             catch (Exception ex)
             {
                 _xmlLogger.Error("XmlError: {0}", ex.ToString());
                 return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Serialize an object as its own type and return the serialized object as a string
+        /// </summary>
+        /// <param name="toSerialize">object to serialize, must be serializable, e.g. implements ISerializable</param>
+        /// <param name="extraTypes">types the serializer has to know beside the object's type; null takes the registered ones</param>
+        /// <returns>a string representing the serialized object</returns>
+        public static String SerializeObject(this Object toSerialize, Type[] extraTypes, XmlSerilizationPurpose purpose)
+        {
+            try
+            {
+                Type type = toSerialize.GetType();
+                XmlCallbackSerializer ser = extraTypes == null ? XmlSerializationManager.GetCallbackSerializer(type) : new XmlCallbackSerializer(type, extraTypes);
+                return Serialize(ser.WithOptions(new XmlCallBackOptions(purpose)), toSerialize);
+            }
+            catch (Exception ex)
+            {
+                _xmlLogger.Error("XmlError: {0}", ex.ToString());
+                return string.Empty;
+            }
+        }
+
+        private static String Serialize(XmlCallbackSerializer ser, Object toSerialize)
+        {
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                XmlWriter xmlWriter = XmlWriter.Create(memoryStream, new XmlWriterSettings
+                {
+                    Encoding = new UTF8Encoding(false),
+                    Indent = true,
+                    NewLineOnAttributes = false,
+                    NamespaceHandling = NamespaceHandling.OmitDuplicates,
+                    Async = false,
+                    OmitXmlDeclaration = true,
+                });
+
+                using (xmlWriter)
+                {
+                    ser.Serialize(xmlWriter, toSerialize);
+                }
+                return Encoding.UTF8.GetString(memoryStream.ToArray());
             }
         }
     }

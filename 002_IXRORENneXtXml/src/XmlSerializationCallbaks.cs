@@ -1,4 +1,3 @@
-using IXROREN.neXt.Interfaces.Xml;
 using System;
 using System.Collections.Generic;
 using System.Linq;

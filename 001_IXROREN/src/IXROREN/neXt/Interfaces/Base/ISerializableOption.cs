@@ -1,0 +1,8 @@
+using System;
+
+namespace IXROREN.neXt.Interfaces.Base
+{
+    public interface ISerializableOption : ISerializableOptionBase, ICloneable
+    {
+    }
+}
