@@ -1,0 +1,7 @@
+namespace IXROREN.neXt.Interfaces
+{
+    public interface INotifyPropertyChangedHandler
+    {
+        void OnNotifyPropertyChanged(string propertyName);
+    }
+}
