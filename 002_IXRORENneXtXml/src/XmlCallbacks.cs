@@ -141,6 +141,8 @@ public static class XmlSerializationManager {
             impl = x.CreateSerializer(t);
         }
         if (impl == null) { throw new InvalidCastException(t.Name); }
+        impl.UnknownNode += X_UnknownNode;
+        impl.UnknownElement += X_UnknownElement;
         var retVal = new XmlPlainSerializer(impl);
         if (allowCache) {
             _staticSerializer[t] = retVal;
