@@ -19,6 +19,11 @@ public sealed partial class XmlAnyObject<T> : IXmlSerializable where T : IXmlAny
     public T Value { get; set; }
     public XmlSchema GetSchema() => null;
 
+    // serializers made with a root attribute are not cached by the runtime: keep one per type and element name
+    static readonly System.Collections.Concurrent.ConcurrentDictionary<(System.Type, string), XmlSerializer> serializers = new System.Collections.Concurrent.ConcurrentDictionary<(System.Type, string), XmlSerializer>();
+    static XmlSerializer GetSerializer(System.Type type, string elementName) =>
+        serializers.GetOrAdd((type, elementName), key => new XmlSerializer(key.Item1, new XmlRootAttribute(key.Item2)));
+
     /// <summary>
     /// Reads the one element inside, naming a type registered with XmlSerializationManager.RegisterExtensionType, into Value.
     /// </summary>
@@ -30,7 +35,7 @@ public sealed partial class XmlAnyObject<T> : IXmlSerializable where T : IXmlAny
             var elementName = reader.LocalName;
             var type = XmlSerializationManager.GetExtensionInterfaceType(elementName);
             if (type != null) {
-                Value = (T)new XmlSerializer(type, new XmlRootAttribute(elementName)).Deserialize(reader);
+                Value = (T)GetSerializer(type, elementName).Deserialize(reader);
             } else {
                 reader.Skip();
             }
@@ -47,6 +52,6 @@ public sealed partial class XmlAnyObject<T> : IXmlSerializable where T : IXmlAny
         var type = Value.GetType();
         var noNamespace = new XmlSerializerNamespaces();
         noNamespace.Add("", "");
-        new XmlSerializer(type, new XmlRootAttribute(XmlSerializationManager.GetExtensionElementName(type))).Serialize(writer, Value, noNamespace);
+        GetSerializer(type, XmlSerializationManager.GetExtensionElementName(type)).Serialize(writer, Value, noNamespace);
     }
 }
