@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using IXROREN.neXt.Interfaces;
@@ -63,6 +64,7 @@ namespace Tests
             Assert.Equal(7, list["Big"].GetValue(7));
             Assert.Equal(7, list.GetOption("Missing", 7));
             Assert.Equal(4, new SerializableOption("K", "4").GetValue<int>());
+            Assert.Equal(0xFEDCBA9876543210ul, new SerializableOption("K") { AsUInt64 = 0xFEDCBA9876543210ul }.AsUInt64);
         }
 
         [Fact]
@@ -82,11 +84,17 @@ namespace Tests
     {
         [XmlAttribute] public string Name { get; set; }
         public List<Node> Children { get; set; } = new List<Node>();
+        [XmlIgnore] public Node Parent { get; set; }
         [XmlIgnore] public List<string> Calls = new List<string>();
         public void OnBeforeSerializing(object sender, object parent) => Calls.Add("before " + (parent as Node)?.Name);
         public void OnAfterSerializing(object sender, object parent) => Calls.Add("after " + (parent as Node)?.Name);
-        public void OnDeserialized(object sender, object parent) => Calls.Add("loaded " + (parent as Node)?.Name);
+        public void OnDeserialized(object sender, object parent) { Calls.Add("loaded " + (parent as Node)?.Name); Parent = parent as Node; }
     }
+
+    public class Animal { public string Name { get; set; } }
+    public class Dog : Animal { public bool Barks { get; set; } }
+    public class Cat : Animal { }
+    public class Kennel { public Animal Resident { get; set; } }
 
     public class ExportOnly : IConditionalSerialize, IXmlAfterLoading
     {
@@ -110,6 +118,7 @@ namespace Tests
         {
             var child = new Node { Name = "child" };
             var root = new Node { Name = "root", Children = { child } };
+            child.Parent = root;
             var serializer = typeof(Node).GetCallbackSerializer().WithCallbacks();
             var writer = new StringWriter();
             serializer.Serialize(writer, root);
@@ -119,6 +128,31 @@ namespace Tests
             var read = (Node)serializer.Deserialize(new StringReader(writer.ToString()));
             Assert.Equal(new[] { "loaded " }, read.Calls);
             Assert.Equal(new[] { "loaded root" }, read.Children[0].Calls);
+            Assert.Same(read, read.Children[0].Parent);
+        }
+
+        private static WeakReference[] CallbackSerializers(int count) =>
+            Enumerable.Range(0, count).Select(i => new WeakReference(typeof(Node).GetCallbackSerializer())).ToArray();
+
+        [Fact]
+        public void CallbackSerializersSharingAnInnerSerializerAreFreed()
+        {
+            var serializers = CallbackSerializers(50);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.True(serializers.Count(x => x.IsAlive) < 25);
+        }
+
+        [Fact]
+        public void RegisteredAndGivenExtraTypesReachTheSerializers()
+        {
+            XmlSerializationManager.RegisterExtraType<Dog>();
+            string xml = new Kennel { Resident = new Dog { Name = "Rex", Barks = true } }.SerializeObject(XmlSerilizationPurpose.Normal);
+            Assert.True(Assert.IsType<Dog>(xml.DeserializeObject<Kennel>().Resident).Barks);
+
+            // a serializer made with other extra types is not taken for these
+            Assert.Contains("\"Cat\"", new Kennel { Resident = new Cat() }.SerializeObject(new[] { typeof(Cat) }, XmlSerilizationPurpose.Normal));
         }
 
         [Fact]
@@ -139,6 +173,10 @@ namespace Tests
             var loaded = XmlSerializationManager.LoadObject<ExportOnly>(new MemoryStream(Encoding.UTF8.GetBytes("<ExportOnly><Text>x</Text></ExportOnly>")));
             Assert.Equal("x", loaded.Text);
             Assert.True(loaded.Loaded);
+
+            var open = new MemoryStream(Encoding.UTF8.GetBytes("<ExportOnly><Text>y</Text></ExportOnly>"));
+            Assert.Equal("y", XmlSerializationManager.LoadObject<ExportOnly>(open, closeStream: false).Text);
+            Assert.True(open.CanRead);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using IXROREN.neXt.Interfaces;
@@ -32,12 +33,13 @@ namespace Tests
 
         private static NetworkEvent Event(string key) =>
             new NetworkEvent(key, "Name", "1;2", new Dictionary<string, object> { { "num", 1.5 }, { "text", "a b" }, { "none", null } })
-            { EventPriority = EventPriority.High, EventSeverity = EventSeverity.Fatal };
+            { EventPriority = EventPriority.High, EventSeverity = EventSeverity.Fatal, EventType = "Type" };
 
         private static void AssertEventEqual(NetworkEvent expected, NetworkEvent actual)
         {
             Assert.Equal(expected.ToString(), actual.ToString());
             Assert.Equal(expected.EventPriority, actual.EventPriority);
+            Assert.Equal(expected.EventType, actual.EventType);
             Assert.Equal(expected.EventSeverity, actual.EventSeverity);
             Assert.Equal(expected.EventData, actual.EventData);
         }
@@ -52,6 +54,17 @@ namespace Tests
             Assert.Equal(5000, read.GetData<int>("PORT"));
             Assert.Equal(Guid.Empty, read.GetData<Guid>("id"));
             Assert.Equal(0, read.GetData<int>("missing"));
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2.5, new NetworkConnect().WithData("d", 2.5).GetData<double>("d"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             var response = RoundTrip(new NetworkConnectResponse(RemoteServiceResult.CONNECTION_BUSY) { RemoteVersion = "2.0" });
             Assert.Equal(RemoteServiceResult.CONNECTION_BUSY, response.Result);
@@ -102,12 +115,13 @@ namespace Tests
 
             var setup = new XSetupRecord();
             setup.Datarefs.Add(new XDataRefModel { Name = "num", Description = "d", DefaultUnit = "ft", ReadOnly = true, NumberOfChilds = 2, ValueType = GamePluginTypeID.Double, CurrentValue = 12.5, Disposable = true });
-            setup.Datarefs.Add(new XDataRefModel { Name = "str", ValueType = GamePluginTypeID.StringUTF8, CurrentValue = "N123" });
+            setup.Datarefs.Add(new XDataRefModel { Name = "str", ValueType = GamePluginTypeID.StringUTF8, CurrentValue = "N123", DataSize = 40 });
             setup.Commands.Add(new XCommandRefModel { Name = "sim/lights/landing_on" });
             var readSetup = RoundTrip(setup);
             Assert.Equal(setup.Datarefs.Select(d => d.ToString() + d.Description + d.ReadOnly + d.CurrentValue + d.Disposable),
                 readSetup.Datarefs.Select(d => d.ToString() + d.Description + d.ReadOnly + d.CurrentValue + d.Disposable));
             Assert.True(readSetup.Datarefs[1].IsString);
+            Assert.Equal(40, readSetup.Datarefs[1].DataSize);
             Assert.Equal("sim/lights/landing_on", readSetup.Commands.Single().GetName());
         }
 
@@ -129,13 +143,15 @@ namespace Tests
             Assert.Equal(("SN1", 77L), (update.Serial, update.Frame));
             Assert.Equal(new object[] { 4.5, "ALT" }, update.Data.Select(d => d.Value));
             Assert.Equal(new[] { 1, 2 }, update.Data.Select(d => d.Index));
+            Assert.Empty(RoundTrip(RoundTrip(new vFIPUpdate())).Data);
         }
 
         [Fact]
         public void EventDataConvertsListsAndFallsBackToTheDefault()
         {
             var guid = Guid.NewGuid();
-            var e = NetworkEvent.Create("K").WithData("id", guid.ToString()).WithData("ver", "1.2.3").WithData("bad", "x").WithData("skipped", null);
+            var e = NetworkEvent.Create("K").WithData("id", guid.ToString()).WithData("ver", "1.2.3").WithData("bad", "x").WithData("skipped", null)
+                .WithData("when", new DateTime(2026, 12, 18, 15, 8, 0)).WithData("char", 'x');
             e["list"] = new List<string> { "a", "b", "c" };
             e = RoundTrip(e);
 
@@ -144,10 +160,12 @@ namespace Tests
             Assert.Equal(7, e.GetData("bad", 7));
             Assert.Equal(Guid.Empty, e.GetData<Guid>("bad"));
             Assert.Equal(5, e.GetData("missing", 5));
+            Assert.Equal(new DateTime(2026, 12, 18, 15, 8, 0), e.GetData<DateTime>("when"));
+            Assert.Equal('x', e.GetData<char>("char"));
             Assert.False(e.EventData.ContainsKey("skipped"));
             Assert.Equal("a;b;c", e["list"]);
             Assert.Equal(new List<string> { "a", "b", "c" }, e.GetDataAsList("list"));
-            Assert.Equal(new List<string> { "" }, e.GetDataAsList("missing"));
+            Assert.Empty(e.GetDataAsList("missing"));
         }
 
         [Fact]

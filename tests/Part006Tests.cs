@@ -91,12 +91,16 @@ namespace Tests
                 var plugin = Load(null);
                 Assert.Contains("\"IxrorenRemoteName\":\"127.0.0.1\",\"IxrorenRemotePort\":28001", File.ReadAllText(ConfigFile));
                 server.WaitFor("client connected /serialapi/73446714-7667-4062-88CA-D68920921DB9/LOUPEDECK/0");
+                // unloaded once the plug-in has finished connecting
+                server.WaitFor("RemoteQueryPages 1");
                 Unload(plugin);
                 server.WaitFor("client gone");
                 server.Clear();
 
                 plugin = Load("{\"IxrorenRemoteInstance\":7,\"IxrorenRemotePort\":28001}");
                 server.WaitFor("client connected /serialapi/73446714-7667-4062-88CA-D68920921DB9/LOUPEDECK/7");
+                // unloaded once the plug-in has finished connecting
+                server.WaitFor("RemoteQueryPages 1");
                 Unload(plugin);
                 server.WaitFor("client gone");
                 server.Clear();
@@ -140,6 +144,7 @@ namespace Tests
                 // the images sent after the page query reach the actions that registered the tags
                 WaitForImage(shown, "LPDE_1_1", image => image.SequenceEqual(IxrorenServer.Png));
                 WaitForImage(shown, "EGSD_1_1", image => image.SequenceEqual(IxrorenServer.Png));
+                touch.GetActionImage(null, PluginImageSize.Width60);
 
                 buttons.DeliverButtonEvent("LPDB_2", new DeviceButtonEvent2 { EventType = DeviceButtonEventType.Press });
                 buttons.DeliverButtonEvent("LPDB_2", new DeviceButtonEvent2 { EventType = DeviceButtonEventType.LongPressRepeated });
@@ -180,6 +185,7 @@ namespace Tests
                 server.Send("{\"Type\":\"RemoteUnknown\",\"Tag\":\"LPDE_1_1\",\"Id\":6}");
                 server.Send("{\"Type\":\"RemoteImage\",\"Tag\":\"EGSD_1_1\",\"Id\":7,\"Image\":\"" + Convert.ToBase64String(newPng) + "\"}");
                 WaitForImage(shown, "EGSD_1_1", image => image.SequenceEqual(newPng));
+                Assert.Equal(newPng, touch.GetActionImage(null, PluginImageSize.Width60).ToArray());
                 Assert.Equal(newPng, IXRORENPlugin.GetButtonImage("LPDE_1_1", out id).ToArray());
                 Assert.Equal(4242, id);
 
@@ -189,6 +195,18 @@ namespace Tests
                 Assert.True(IXRORENPlugin.GetButtonImage("LPDE_1_1", out id).IsValid());
                 Assert.Equal(-2, id);
                 Assert.True(SpinWait.SpinUntil(() => plugin.Status == PluginStatus.Error, 15000));
+                Unload(plugin);
+            }
+        }
+
+        [Fact]
+        public void UnloadEndsWhileAnImageWaitsForAnActionThatIsNotShown()
+        {
+            using (var server = new IxrorenServer("LPDE_1_2"))
+            {
+                var plugin = Load("{}");
+                var hidden = new Encoder_1_2();
+                Assert.True(SpinWait.SpinUntil(() => hidden.IsDirty, 15000));
                 Unload(plugin);
             }
         }

@@ -56,7 +56,7 @@ public class SerializableOption : ISerializableOption {
     [XmlIgnore] public string AsString { get => ValueString; set { ValueString = Convert.ToString(value, CultureInfo.InvariantCulture); SetDirty(); } }
     [XmlIgnore] public int AsInt { get => GetValue<int>(); set { ValueString = Convert.ToString(value, CultureInfo.InvariantCulture); SetDirty(); } }
 
-    [XmlIgnore] public ulong AsUInt64 { get { ulong retVal = 0ul; ulong.TryParse(ValueString, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out retVal); return retVal; } set { ValueString = "0x" + value.ToString("X16"); SetDirty(); } }
+    [XmlIgnore] public ulong AsUInt64 { get { ulong retVal = 0ul; ulong.TryParse(ValueString?.StartsWith("0x") == true ? ValueString.Substring(2) : ValueString, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out retVal); return retVal; } set { ValueString = "0x" + value.ToString("X16"); SetDirty(); } }
 
     [XmlIgnore] public double AsDouble { get => GetValue<double>(); set { ValueString = Convert.ToString(value, CultureInfo.InvariantCulture); SetDirty(); } }
     public override string ToString() => GetType().Name + " '" + Key + "'='" + ValueString + "'";

@@ -1,6 +1,7 @@
 namespace IXROREN.neXt.Xml;
 using System;
 using System.IO;
+using System.Linq;
 using IXROREN.neXt.Interfaces;
 using IXROREN.neXt.Interfaces.Logging;
 /// <summary>
@@ -10,7 +11,8 @@ public class XmlCallbackSerializer : IXmlSerializer {
     static ILogger logger = LogFactory.GetLogger($"XML.XmlCallbackSerializer");
 
     static System.Xml.Serialization.XmlSerializerFactory factory = new System.Xml.Serialization.XmlSerializerFactory();
-    static System.Collections.Concurrent.ConcurrentDictionary<Type, System.Xml.Serialization.XmlSerializer> cache = new System.Collections.Concurrent.ConcurrentDictionary<Type, System.Xml.Serialization.XmlSerializer>();
+    // keyed by the type and its extra types
+    static System.Collections.Concurrent.ConcurrentDictionary<string, System.Xml.Serialization.XmlSerializer> cache = new System.Collections.Concurrent.ConcurrentDictionary<string, System.Xml.Serialization.XmlSerializer>();
 
     /// <summary>
     /// Options for this callback serializer
@@ -35,7 +37,8 @@ public class XmlCallbackSerializer : IXmlSerializer {
     }
 
     public override void Create(Type type, Type[] extraTypes) {
-        if (cache.TryGetValue(type, out var impl)) {
+        var key = string.Join("|", new[] { type }.Concat(extraTypes ?? new Type[0]).Select(x => x.AssemblyQualifiedName));
+        if (cache.TryGetValue(key, out var impl)) {
             m_impl = impl;
             return;
         }
@@ -44,7 +47,7 @@ public class XmlCallbackSerializer : IXmlSerializer {
         } else {
             m_impl = factory.CreateSerializer(type);
         }
-        cache.TryAdd(type, m_impl);
+        cache.TryAdd(key, m_impl);
     }
 
     public override object Deserialize(System.IO.Stream stream) {
@@ -65,7 +68,7 @@ public class XmlCallbackSerializer : IXmlSerializer {
         }
         catch (Exception ex) {
             logger.Error(ex.ToString());
-            return null;
+            throw;
         }
     }
 

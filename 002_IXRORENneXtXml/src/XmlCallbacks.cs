@@ -23,25 +23,13 @@ public abstract class IXmlSerializer : XmlSerializationCallbackBase {
     public abstract void Serialize(XmlWriter xmlWriter, object o);
     public abstract void Serialize(Stream stream, object o);
 
-    public event XmlAttributeEventHandler UnknownAttribute;
-    public event XmlElementEventHandler UnknownElement;
+    // handlers go straight to the inner serializer, which callback serializers of the same types share
+    public event XmlAttributeEventHandler UnknownAttribute { add => m_impl.UnknownAttribute += value; remove => m_impl.UnknownAttribute -= value; }
+    public event XmlElementEventHandler UnknownElement { add => m_impl.UnknownElement += value; remove => m_impl.UnknownElement -= value; }
 
-    private System.Xml.Serialization.XmlSerializer _impl;
-    protected System.Xml.Serialization.XmlSerializer m_impl {
-        get => _impl;
-        set {
-            _impl = value;
-            if (value != null) {
-                _impl.UnknownAttribute += M_impl_UnknownAttribute;
-                _impl.UnknownElement += M_impl_UnknownElement;
-            }
-        }
-    }
+    protected System.Xml.Serialization.XmlSerializer m_impl { get; set; }
 
     public IXmlSerializer() { }
-
-    private void M_impl_UnknownElement(object sender, XmlElementEventArgs e) { UnknownElement?.Invoke(sender, e); }
-    private void M_impl_UnknownAttribute(object sender, XmlAttributeEventArgs e) { UnknownAttribute?.Invoke(sender, e); }
 }
 
 public static class XmlSerializationManager {
@@ -136,7 +124,7 @@ public static class XmlSerializationManager {
         System.Xml.Serialization.XmlSerializer impl = null;
         var x = factory;
         if (extraTypes != null) {
-            impl = x.CreateSerializer(t, extraTypes.ToArray());
+            impl = x.CreateSerializer(t, extraTypes.Union(_xtraTypes).ToArray());
         } else {
             impl = x.CreateSerializer(t);
         }
@@ -161,7 +149,7 @@ public static class XmlSerializationManager {
         if (!_extraTypes.TryGetValue(t, out var extraTypes)) {
             extraTypes = new System.Collections.Generic.HashSet<Type>();
         }
-        var retVal = new XmlCallbackSerializer(t, extraTypes?.ToArray());
+        var retVal = new XmlCallbackSerializer(t, extraTypes.Union(_xtraTypes).ToArray());
         retVal = retVal.WithOptions(null);
         return retVal;
     }
@@ -200,7 +188,7 @@ public static class XmlSerializationManager {
                 return (T)Activator.CreateInstance(GetImplementationType(typeof(T)));
             }
             var serializer = typeof(T).GetSerializer();
-            using (var reader = new System.IO.StreamReader(stream)) {
+            using (var reader = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8, true, 1024, !closeStream)) {
                 var retVal = (T)serializer.Deserialize(reader);
                 if (retVal is IXmlAfterLoading i) { i.OnAfterLoading(); }
                 if (closeStream) { stream.Close(); }

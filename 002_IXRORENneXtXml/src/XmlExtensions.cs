@@ -120,7 +120,7 @@ namespace IXROREN.neXt.Xml
                 }
 
                 
-                IXmlSerializer ser = XmlSerializationManager.GetSerializer(typeof(T), true);
+                IXmlSerializer ser = extraTypes == null ? XmlSerializationManager.GetSerializer(typeof(T), true) : new XmlCallbackSerializer(typeof(T), extraTypes).WithCallbacks();
 
                 using (StringReader sr = new StringReader(toDeserialize))
                 {
@@ -148,7 +148,7 @@ namespace IXROREN.neXt.Xml
         {
             try
             {
-                IXmlSerializer ser = XmlSerializationManager.GetSerializer(targetType, true);
+                IXmlSerializer ser = extraTypes == null ? XmlSerializationManager.GetSerializer(targetType, true) : new XmlCallbackSerializer(targetType, extraTypes).WithCallbacks();
 
                 using (StringReader sr = new StringReader(toDeserialize))
                 {

@@ -12,7 +12,8 @@ namespace IXROREN.neXt.Xml
     /// </summary>
     public class XmlSerializationCallbackBase
     {
-        List<object> allreadyVisited = new List<object>();
+        // one walk at a time on each thread: a cached serializer is shared between threads
+        [ThreadStatic] static HashSet<object> allreadyVisited;
 
         /// <summary>
         /// Check for before serialization callbacks and call them if required
@@ -27,7 +28,7 @@ namespace IXROREN.neXt.Xml
 
             if(parent == null)
             {
-                allreadyVisited.Clear();
+                allreadyVisited = new HashSet<object>();
             }
 
             if (allreadyVisited.Contains(deserializedObject))
@@ -100,10 +101,22 @@ namespace IXROREN.neXt.Xml
                 return;
             }
 
+            if (parent == null)
+            {
+                allreadyVisited = new HashSet<object>();
+            }
+
+            if (allreadyVisited.Contains(deserializedObject))
+            {
+                return;
+            }
+
             if (deserializedObject is IXmlAfterSerializationCallBack)
             {
                 ((IXmlAfterSerializationCallBack)(deserializedObject)).OnAfterSerializing(this, parent);
             }
+
+            allreadyVisited.Add(deserializedObject);
 
             foreach (PropertyInfo prop in deserializedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -154,10 +167,22 @@ namespace IXROREN.neXt.Xml
                 return;
             }
 
+            if (parent == null)
+            {
+                allreadyVisited = new HashSet<object>();
+            }
+
+            if (allreadyVisited.Contains(deserializedObject))
+            {
+                return;
+            }
+
             if (deserializedObject is IXmlDeserializationCallBack)
             {
                 ((IXmlDeserializationCallBack)(deserializedObject)).OnDeserialized(this, parent);
             }
+
+            allreadyVisited.Add(deserializedObject);
 
             foreach (PropertyInfo prop in deserializedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {

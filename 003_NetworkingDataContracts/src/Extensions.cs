@@ -98,7 +98,7 @@ namespace NetworkingDataContracts
                 {
                     bw.Write((byte)TypeCode.Empty);
                 }
-                else if (entry.Value is string || !(entry.Value is IConvertible))
+                else if (entry.Value is string || entry.Value is bool || entry.Value is char || entry.Value is DateTime || !(entry.Value is IConvertible))
                 {
                     bw.Write((byte)TypeCode.String);
                     bw.Write(Convert.ToString(entry.Value, CultureInfo.InvariantCulture));

@@ -70,7 +70,7 @@ namespace NetworkingDataContracts
                     }
                     else
                     {
-                        result = (T)Convert.ChangeType(Data[key], typeof(T));
+                        result = (T)Convert.ChangeType(Data[key], typeof(T), CultureInfo.InvariantCulture);
                     }
                 }
             }

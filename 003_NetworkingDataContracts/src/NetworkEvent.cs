@@ -19,6 +19,7 @@ namespace NetworkingDataContracts
                 bw.Write(this.EventKey);
                 bw.Write(EventName);
                 bw.Write(EventTrigger);
+                bw.Write(EventType);
                 bw.Write((int)this.EventPriority);
                 bw.Write((int)EventSeverity);
                 bw.Write(EventData);
@@ -32,6 +33,7 @@ namespace NetworkingDataContracts
                 EventKey = br.ReadString();
                 EventName = br.ReadString();
                 EventTrigger = br.ReadString();
+                EventType = br.ReadString();
                 EventPriority = (EventPriority)br.ReadInt32();
                 EventSeverity = (EventSeverity)br.ReadInt32();
                 br.ReadDict(EventData);
@@ -109,7 +111,7 @@ namespace NetworkingDataContracts
 
         public List<string> GetDataAsList(string key)
         {
-            var arr = GetData<string>(key, "").Split(';');
+            var arr = GetData<string>(key, null)?.Split(';');
             if (arr != null && arr.Length >0)
             {
                 return new List<string>(arr);

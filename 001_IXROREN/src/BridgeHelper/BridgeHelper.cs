@@ -681,6 +681,8 @@ namespace BridgeHelper
         /// </summary>
         private static void DetectPreparFSX()
         {
+            // the warning is FSX's: a new detection replaces it
+            SimulationWarning = string.Empty;
             try
             {
                 string path = string.Empty;

@@ -77,10 +77,19 @@ namespace NetworkingDataContracts.GamePlugin
             {
                 Name = br.ReadString();
                 ReadOnly = br.ReadBoolean();
-                NumberOfChilds = br.ReadInt32();
+                // the child count, or the data size of a string value
+                int childsOrSize = br.ReadInt32();
                 Description = br.ReadString();
                 ValueType = (GamePluginTypeID)br.ReadInt32();
                 DefaultUnit = br.ReadString();
+                if (IsString)
+                {
+                    DataSize = childsOrSize;
+                }
+                else
+                {
+                    NumberOfChilds = childsOrSize;
+                }
                 switch (ValueType)
                 {
                     case GamePluginTypeID.Double:

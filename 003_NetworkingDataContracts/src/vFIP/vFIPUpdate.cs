@@ -10,7 +10,7 @@ namespace NetworkingDataContracts.vFIP
     {
         public string Serial { get; set; } = string.Empty;
         public long Frame { get; set; }
-        public vFIPUpdate_Data[] Data { get; set; }
+        public vFIPUpdate_Data[] Data { get; set; } = new vFIPUpdate_Data[0];
 
         public vFIPUpdate()
         {

@@ -33,7 +33,7 @@ namespace NetworkingDataContracts.vFIP
                 }
                 else
                 {
-
+                    Type = 0;
                     DoubleValue = Convert.ToDouble(value);
                 }
             }

@@ -37,10 +37,10 @@ namespace Loupedeck.IXRORENPlugin
             public bool IsAdjustment { get; set; }
             public Actions.ISPADImageAction ImageActionCallback { get; set; }
             /// <summary>
-            /// C# does not allow volatile on long, so the id is held as a float and cast back to
-            /// long when handed on. -1 means no image has arrived yet.
+            /// C# does not allow volatile on long, so the id is written and read through Interlocked.
+            /// -1 means no image has arrived yet.
             /// </summary>
-            public volatile float CurrentImageId = -1;
+            public long CurrentImageId = -1;
             public DateTime LastUpdate { get; set; } = DateTime.MinValue;
             public DateTime LastUpdateRequest { get; set; } = DateTime.MinValue;
         }
@@ -178,7 +178,7 @@ namespace Loupedeck.IXRORENPlugin
                     _ButtonImages.Clear();
                     foreach (var v in _ButtonImageMap.Values)
                     {
-                        v.ImageActionCallback?.RaiseImageChanged((long)v.CurrentImageId);
+                        v.ImageActionCallback?.RaiseImageChanged(Interlocked.Read(ref v.CurrentImageId));
                     }
                 }
             }
@@ -240,17 +240,17 @@ namespace Loupedeck.IXRORENPlugin
                         i++;
                         // Count comes from the set, which always matches the queue because both
                         // change together under one lock.
-                        while (updateQueue.Count > 0)
+                        while (updateQueue.Count > 0 && !sdkCancel.IsCancellationRequested)
                         {
                             var s = updateQueue.Dequeue();
                             if (_ButtonImageMap.TryGetValue(s, out var imageMapClass))
                             {
                                 PluginLog.Info($"ImageUpdate {s} {imageMapClass.CurrentImageId} {DateTime.Now - imageMapClass.LastUpdate} {DateTime.Now - imageMapClass.LastUpdateRequest}");
                                 imageMapClass.LastUpdateRequest = DateTime.Now;
-                                imageMapClass.ImageActionCallback.RaiseImageChanged((long)imageMapClass.CurrentImageId);
+                                imageMapClass.ImageActionCallback.RaiseImageChanged(Interlocked.Read(ref imageMapClass.CurrentImageId));
                                 // IsDirty clears once the action has fetched its new image. On
                                 // timeout the tag is queued again, so this same inner loop retries
-                                // it right away.
+                                // it right away until the loop is cancelled.
                                 if (!SpinWait.SpinUntil(() => !imageMapClass.ImageActionCallback.IsDirty, 1000))
                                 {
                                     PluginLog.Error("Timeout in ImageUpdate for " + s);
@@ -315,7 +315,7 @@ namespace Loupedeck.IXRORENPlugin
                                 // the redraw loop skips them.
                                 if (_ButtonImageMap.TryGetValue(imageData.Tag, out var r))
                                 {
-                                    r.CurrentImageId = imageData.Id;
+                                    Interlocked.Exchange(ref r.CurrentImageId, imageData.Id);
                                     r.LastUpdate = DateTime.Now;
                                 }
                                 updateQueue.Enqueue(imageData.Tag);

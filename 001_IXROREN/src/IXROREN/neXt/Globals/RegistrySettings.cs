@@ -27,7 +27,7 @@ namespace IXROREN.neXt.Globals
                     // CurrentUser part still runs.
                     try
                     {
-                        key.CreateSubKey(registryKey, RegistryKeyPermissionCheck.Default, RegistryOptions.None);
+                        key.CreateSubKey(registryKey, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
                     }
                     catch { }
                     key.Close();
@@ -41,10 +41,10 @@ namespace IXROREN.neXt.Globals
                     foreach (var item in rks)
                     {
                         krs += item;
-                        key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None);
+                        key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
                         krs += "\\";
                     }
-                    key.CreateSubKey(registryKey, RegistryKeyPermissionCheck.Default, RegistryOptions.None);
+                    key.CreateSubKey(registryKey, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
                     key.Close();
                 }
             }
@@ -65,7 +65,7 @@ namespace IXROREN.neXt.Globals
                 foreach (var item in rks)
                 {
                     krs += item;
-                    key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None);
+                    key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
                     krs += "\\";
                 }
             }
@@ -167,14 +167,15 @@ namespace IXROREN.neXt.Globals
 
         /// <summary>
         /// uint.MaxValue means the key or value is missing or could not be read. A DWORD comes back
-        /// as Int32, so a negative one fails to convert and also yields uint.MaxValue.
+        /// as Int32, whose bits are the stored unsigned value.
         /// </summary>
         public static uint GetRegistryInt(RegistryHive registryHive, string registryValue, string RegistryKey)
         {
             uint result = uint.MaxValue;
+            Microsoft.Win32.RegistryKey key = null;
             try
             {
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.RegistryKey.OpenBaseKey(registryHive, RegistryView.Registry64);
+                key = Microsoft.Win32.RegistryKey.OpenBaseKey(registryHive, RegistryView.Registry64);
                 key = key.OpenSubKey(RegistryKey);
                 if (key == null)
                 {
@@ -183,7 +184,8 @@ namespace IXROREN.neXt.Globals
                 }
                 if (key != null)
                 {
-                    result = Convert.ToUInt32(key.GetValue(registryValue, uint.MaxValue));
+                    object value = key.GetValue(registryValue, uint.MaxValue);
+                    result = value is int dword ? unchecked((uint)dword) : Convert.ToUInt32(value);
                     key.Close();
                     return result;
                 }
@@ -192,6 +194,7 @@ namespace IXROREN.neXt.Globals
             }
             catch (Exception)
             {
+                key?.Close();
                 return uint.MaxValue;
             }
         }
@@ -257,7 +260,7 @@ namespace IXROREN.neXt.Globals
                 }
                 if (key != null)
                 {
-                    key.SetValue(registryValue, value, RegistryValueKind.DWord);
+                    key.SetValue(registryValue, unchecked((int)value), RegistryValueKind.DWord);
                     key.Close();
                 }
             }

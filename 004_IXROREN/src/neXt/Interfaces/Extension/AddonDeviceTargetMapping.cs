@@ -57,7 +57,8 @@ namespace IXROREN.neXt.Interfaces.Extension
             }
             if (!string.IsNullOrEmpty(MappingExpression))
             {
-                for (int index = 0; index < Indexes.Count; index++)
+                // from the last index down, so that $1 is not replaced inside $10
+                for (int index = Indexes.Count - 1; index >= 0; index--)
                 {
                     MappingExpression = MappingExpression.Replace("$" + index.ToString(), Indexes[index]);
                 }

@@ -79,6 +79,8 @@ namespace Loupedeck.IXRORENPlugin.Actions
         public void RaiseImageChanged(long newId)
         {
             PluginLog.Info($"UpdateEncoderImage {EncoderID} {newId} {NeedNewImage}");
+            // every size fetches the new image once
+            _Images.Clear();
             NeedNewImage.Value = true;
             throttledCustomEventHandler.HandleIncomingEvent(newId);
         }

@@ -149,6 +149,8 @@ namespace Loupedeck.IXRORENPlugin.Actions
 
             if (!NeedNewImage)
             {
+                // every size fetches the new image once
+                _Images.Clear();
                 NeedNewImage.Value = true;
                 throttledCustomEventHandler.HandleIncomingEvent(newId);
             }
