@@ -101,9 +101,9 @@ namespace BridgeHelper
             switch (mode)
             {
                 case 0:
-                    DetectPreparFSXSE();
-                    DetectPreparFSX();
-                    DetectPreparFSW();
+                    DetectFSXSE();
+                    DetectFSX();
+                    DetectFSW();
                     DetectPrepar3Dv6();
                     DetectPrepar3Dv5();
                     DetectPrepar3Dv4();
@@ -157,7 +157,7 @@ namespace BridgeHelper
                 bool Is64 = (Is64Bit(index) == 1);
 
                 // Install spdbridge
-                bool bFound = false;
+                bool bChanged = false;
                 string dllxmlPath = string.Empty;
                 string docPath = string.Empty;
 
@@ -209,47 +209,47 @@ namespace BridgeHelper
                         continue;
                     }
 
-                    string tmp2 = addon.Path;
-                    if (!Path.IsPathRooted(tmp2))
+                    string addonPath = addon.Path;
+                    if (!Path.IsPathRooted(addonPath))
                     {
-                        tmp2 = Path.Combine(docPath, tmp2);
+                        addonPath = Path.Combine(docPath, addonPath);
                     }
-                    if (!CheckFileExists(tmp2))
+                    if (!CheckFileExists(addonPath))
                     {
                         if (addon.IsDisabled)
                         {
-                            AugmentLog.AppendLine(string.Format("WARN: Addon {0} does not exist, but is disabled anyway", tmp2));
+                            AugmentLog.AppendLine(string.Format("WARN: Addon {0} does not exist, but is disabled anyway", addonPath));
                             continue;
                         }
 
-                        AugmentLog.AppendLine(string.Format("WARN: Addon {0} does not exist!", tmp2));
+                        AugmentLog.AppendLine(string.Format("WARN: Addon {0} does not exist!", addonPath));
                     }
 
-                    if (Path.GetFileName(tmp2).ToLowerInvariant() == "spdbridge.dll")
+                    if (Path.GetFileName(addonPath).ToLowerInvariant() == "spdbridge.dll")
                     {
                         AugmentLog.AppendLine("IXROREN.neXt LVAR Bridge found (Old version)... removing");
                         simulation.Addons.Remove(addon);
-                        bFound = true;
+                        bChanged = true;
                         continue;
                     }
 
-                    if (Path.GetFileName(tmp2).ToLowerInvariant() == "spdbridge32.dll")
+                    if (Path.GetFileName(addonPath).ToLowerInvariant() == "spdbridge32.dll")
                     {
                         AugmentLog.AppendLine("IXROREN.neXt LVAR Bridge (32-Bit) found.");
                         if (Is64)
                         {
                             AugmentLog.AppendLine("Removing becuase we are 64-bit!");
                             simulation.Addons.Remove(addon);
-                            bFound = true;
+                            bChanged = true;
                             continue;
                         }
 
                         // DLL.xml has to have Modules\ + our DLL
-                        if (string.Compare(tmp2, Path.Combine(docPath, @"modules\spdbridge32.dll"), true) != 0)
+                        if (string.Compare(addonPath, Path.Combine(docPath, @"modules\spdbridge32.dll"), true) != 0)
                         {
                             AugmentLog.AppendLine("... Points to wrong Location. Fixing");
                             addon.Path = "modules\\spdbridge32.dll";
-                            bFound = true;
+                            bChanged = true;
                         }
 
                         bIXRORENFound = true;
@@ -257,23 +257,23 @@ namespace BridgeHelper
                         continue;
                     }
 
-                    if (Path.GetFileName(tmp2).ToLowerInvariant() == "spdbridge64.dll")
+                    if (Path.GetFileName(addonPath).ToLowerInvariant() == "spdbridge64.dll")
                     {
                         AugmentLog.AppendLine("IXROREN.neXt LVAR Bridge (64-Bit) found.");
                         if (!Is64)
                         {
                             AugmentLog.AppendLine("Removing because we are 32-bit!");
                             simulation.Addons.Remove(addon);
-                            bFound = true;
+                            bChanged = true;
                             continue;
                         }
 
                         // DLL.xml has to have Modules\ + our DLL
-                        if (string.Compare(tmp2, Path.Combine(docPath, @"modules\spdbridge64.dll"), true) != 0)
+                        if (string.Compare(addonPath, Path.Combine(docPath, @"modules\spdbridge64.dll"), true) != 0)
                         {
                             AugmentLog.AppendLine("... Points to wrong Location. Fixing");
                             addon.Path = "modules\\spdbridge64.dll";
-                            bFound = true;
+                            bChanged = true;
                         }
 
                         bIXRORENFound = true;
@@ -286,10 +286,10 @@ namespace BridgeHelper
                 {
                     AugmentLog.AppendLine("Adding IXROREN.neXt LVAR Bridge entry " + (Is64 ? "(64-Bit)":"(32-Bit)"));
                     simulation.Addons.Add(new Addon { Name = "IXROREN.neXt LVAR Bridge", Path = Is64 ? "modules\\spdbridge64.dll" : "modules\\spdbridge32.dll" });
-                    bFound = true;
+                    bChanged = true;
                 }
 
-                if (bFound)
+                if (bChanged)
                 {
                     AugmentLog.AppendLine("Saving new DLL.XML to " + dllxmlPath);
                     try
@@ -427,9 +427,9 @@ namespace BridgeHelper
             {
                 SimulationInformation.Clear();
 
-                DetectPreparFSXSE();
-                DetectPreparFSX();
-                DetectPreparFSW();
+                DetectFSXSE();
+                DetectFSX();
+                DetectFSW();
                 DetectMSFS2020();
                 DetectMSFS2024();
 
@@ -485,19 +485,19 @@ namespace BridgeHelper
                 path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "x-plane_install_12.txt");
                 if (File.Exists(path)) inFile.AddRange(File.ReadLines(path));
 
-                inFile.ForEach(x11 =>
+                inFile.ForEach(installPath =>
                 {
                     try
                     {
-                        if (!string.IsNullOrEmpty(x11))
+                        if (!string.IsNullOrEmpty(installPath))
                         {
                             // Check x-plane.exe exist!
-                            if (CheckFileExists(x11, "x-plane.exe"))
+                            if (CheckFileExists(installPath, "x-plane.exe"))
                             {
-                                FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Path.Combine(x11, "x-plane.exe"));
+                                FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Path.Combine(installPath, "x-plane.exe"));
                                 SimulationInformation simInfo = new SimulationInformation(
                                     string.Format("X-Plane {0}.{1}.{2}.{3}", versionInfo.FileMajorPart, versionInfo.FileMinorPart, versionInfo.FileBuildPart, versionInfo.FilePrivatePart),
-                                    x11, Path.Combine(x11, @"Resources\plugins\IXROREN.neXt\64\win.xpl"), versionInfo, SimulationTypes.XPLANE, true);
+                                    installPath, Path.Combine(installPath, @"Resources\plugins\IXROREN.neXt\64\win.xpl"), versionInfo, SimulationTypes.XPLANE, true);
 
                                 // Check Augmented
                                 simInfo.IsAugmented = CheckFileExists(simInfo.DLLXMLLocation);
@@ -599,7 +599,7 @@ namespace BridgeHelper
         /// <summary>
         /// Check for FSX Steam Edition Installation
         /// </summary>
-        private static void DetectPreparFSXSE()
+        private static void DetectFSXSE()
         {
             try
             {
@@ -646,7 +646,7 @@ namespace BridgeHelper
         /// <summary>
         /// Check for Flight Sim World Installation
         /// </summary>
-        private static void DetectPreparFSW()
+        private static void DetectFSW()
         {
             try
             {
@@ -679,7 +679,7 @@ namespace BridgeHelper
         /// <summary>
         /// Check for FSX Installation
         /// </summary>
-        private static void DetectPreparFSX()
+        private static void DetectFSX()
         {
             // the warning is FSX's: a new detection replaces it
             SimulationWarning = string.Empty;

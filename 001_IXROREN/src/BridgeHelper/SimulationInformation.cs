@@ -67,12 +67,12 @@ namespace BridgeHelper
                                 // key name.
                                 if (item.ToLowerInvariant().StartsWith("installedpackagespath "))
                                 {
-                                    string pp = item.Substring("InstalledPackagesPath ".Length).Trim();
+                                    string packagesPath = item.Substring("InstalledPackagesPath ".Length).Trim();
                                     // A quoted value loses its first and last characters:
                                     // "D:\Packages" with quotes becomes D:\Packages.
-                                    if (pp.StartsWith("\""))
-                                        pp = pp.Substring(1, pp.Length - 2);
-                                    return pp;
+                                    if (packagesPath.StartsWith("\""))
+                                        packagesPath = packagesPath.Substring(1, packagesPath.Length - 2);
+                                    return packagesPath;
                                 }
                             }
                         }

@@ -36,13 +36,13 @@ namespace IXROREN.neXt.Globals
                     RegistryKey key = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, RegistryView.Registry64);
                     // Creates each ancestor in turn: "SOFTWARE", then "SOFTWARE\GALVIZA", and so
                     // on up to the full path.
-                    var rks = registryKey.Split('\\');
-                    string krs = "";
-                    foreach (var item in rks)
+                    var keyNames = registryKey.Split('\\');
+                    string subKeyPath = "";
+                    foreach (var item in keyNames)
                     {
-                        krs += item;
-                        key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
-                        krs += "\\";
+                        subKeyPath += item;
+                        key.CreateSubKey(subKeyPath, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
+                        subKeyPath += "\\";
                     }
                     key.CreateSubKey(registryKey, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
                     key.Close();
@@ -60,13 +60,13 @@ namespace IXROREN.neXt.Globals
                 RegistryKey key = RegistryKey.OpenBaseKey(registryHive, RegistryView.Registry64);
                 // For "A\B\C" this creates "A", "A\B" and "A\B\C". It returns false if any step
                 // throws.
-                var rks = registryKey.Split('\\');
-                string krs = "";
-                foreach (var item in rks)
+                var keyNames = registryKey.Split('\\');
+                string subKeyPath = "";
+                foreach (var item in keyNames)
                 {
-                    krs += item;
-                    key.CreateSubKey(krs, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
-                    krs += "\\";
+                    subKeyPath += item;
+                    key.CreateSubKey(subKeyPath, RegistryKeyPermissionCheck.Default, RegistryOptions.None)?.Close();
+                    subKeyPath += "\\";
                 }
             }
             catch (Exception)
