@@ -12,9 +12,9 @@ public class SerializableList<T> : List<T>, ISerializableList where T : class, I
 
     public bool Merge(SerializableList<T> other, bool updateExisting = false) {
         var changed = false;
-        foreach (var Opt in other.ToList()) {
-            if (!ContainsKey(Opt.Key) || updateExisting) {
-                this[Opt.Key] = (T)((ICloneable)Opt).Clone();
+        foreach (var option in other.ToList()) {
+            if (!ContainsKey(option.Key) || updateExisting) {
+                this[option.Key] = (T)((ICloneable)option).Clone();
                 changed = true;
             }
         }
@@ -23,9 +23,9 @@ public class SerializableList<T> : List<T>, ISerializableList where T : class, I
 
     public bool Merge(IReadOnlyList<ISerializableOption> other, bool updateExisting = false) {
         var changed = false;
-        foreach (var Opt in other.ToList()) {
-            if (!ContainsKey(Opt.Key) || updateExisting) {
-                this[Opt.Key] = (T)Opt.Clone();
+        foreach (var option in other.ToList()) {
+            if (!ContainsKey(option.Key) || updateExisting) {
+                this[option.Key] = (T)option.Clone();
                 changed = true;
             }
         }
@@ -37,8 +37,8 @@ public class SerializableList<T> : List<T>, ISerializableList where T : class, I
     /// </summary>
     /// <param name="key">Key of the serializeable option</param>
     public bool ContainsKey(string key) {
-        foreach (var before in this.ToList()) {
-            if (string.Compare(before.Key, key, true) == 0) {
+        foreach (var option in this.ToList()) {
+            if (string.Compare(option.Key, key, true) == 0) {
                 return true;
             }
         }
@@ -50,9 +50,9 @@ public class SerializableList<T> : List<T>, ISerializableList where T : class, I
     /// </summary>
     public T this[string key] {
         get {
-            foreach (var before in this.ToList()) {
-                if (string.Compare(before.Key, key, true) == 0) {
-                    return before;
+            foreach (var option in this.ToList()) {
+                if (string.Compare(option.Key, key, true) == 0) {
+                    return option;
                 }
             }
             return default;
@@ -68,8 +68,8 @@ public class SerializableList<T> : List<T>, ISerializableList where T : class, I
     public IReadOnlyList<string> Keys {
         get {
             List<string> keyList = new List<string>();
-            foreach (var before in this.ToList()) {
-                keyList.Add(before.Key);
+            foreach (var option in this.ToList()) {
+                keyList.Add(option.Key);
             }
             return keyList;
         }

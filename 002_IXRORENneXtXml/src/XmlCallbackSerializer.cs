@@ -8,7 +8,7 @@ using IXROREN.neXt.Interfaces.Logging;
 /// A callback enabled XML serializer
 /// </summary>
 public class XmlCallbackSerializer : IXmlSerializer {
-    static ILogger logger = LogFactory.GetLogger($"XML.XmlCallbackSerializer");
+    static ILogger logger = LogFactory.GetLogger("XML.XmlCallbackSerializer");
 
     static System.Xml.Serialization.XmlSerializerFactory factory = new System.Xml.Serialization.XmlSerializerFactory();
     // keyed by the type and its extra types

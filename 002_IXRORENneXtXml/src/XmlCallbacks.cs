@@ -33,7 +33,7 @@ public abstract class IXmlSerializer : XmlSerializationCallbackBase {
 }
 
 public static class XmlSerializationManager {
-    static IXROREN.neXt.Interfaces.Logging.ILogger logger = IXROREN.neXt.Interfaces.Logging.LogFactory.GetLogger($"XML.XmlSerializationManager");
+    static IXROREN.neXt.Interfaces.Logging.ILogger logger = IXROREN.neXt.Interfaces.Logging.LogFactory.GetLogger("XML.XmlSerializationManager");
     static System.Collections.Generic.Dictionary<Type, Type> _serializers = new System.Collections.Generic.Dictionary<Type, Type>();
     static System.Collections.Concurrent.ConcurrentDictionary<Type, HashSet<Type>> _extraTypes = new System.Collections.Concurrent.ConcurrentDictionary<Type, HashSet<Type>>();
     static System.Collections.Concurrent.ConcurrentDictionary<string, Type> _extensionInterfaceTypes = new System.Collections.Concurrent.ConcurrentDictionary<string, Type>();
@@ -45,7 +45,7 @@ public static class XmlSerializationManager {
     static System.Xml.Serialization.XmlSerializerFactory factory = new System.Xml.Serialization.XmlSerializerFactory();
 
     public static void RegisterExtraType(Type t) {
-        _xtraTypes.Add(t);
+        _registeredExtraTypes.Add(t);
     }
     public static void RegisterExtraType(System.Collections.Generic.List<Type> t) {
         t.ForEach(x => RegisterExtraType(x));
@@ -57,7 +57,7 @@ public static class XmlSerializationManager {
         _serializers[interfaceType] = implementationType;
     }
 
-    static System.Collections.Generic.HashSet<System.Type> _xtraTypes = new System.Collections.Generic.HashSet<System.Type>();
+    static System.Collections.Generic.HashSet<System.Type> _registeredExtraTypes = new System.Collections.Generic.HashSet<System.Type>();
 
     public static Type GetExtensionInterfaceType(string interfaceType) {
         if (_extensionInterfaceTypes.TryGetValue(interfaceType, out Type t)) {
@@ -122,15 +122,14 @@ public static class XmlSerializationManager {
             extraTypes = new System.Collections.Generic.HashSet<Type>();
         }
         System.Xml.Serialization.XmlSerializer impl = null;
-        var x = factory;
         if (extraTypes != null) {
-            impl = x.CreateSerializer(t, extraTypes.Union(_xtraTypes).ToArray());
+            impl = factory.CreateSerializer(t, extraTypes.Union(_registeredExtraTypes).ToArray());
         } else {
-            impl = x.CreateSerializer(t);
+            impl = factory.CreateSerializer(t);
         }
         if (impl == null) { throw new InvalidCastException(t.Name); }
-        impl.UnknownNode += X_UnknownNode;
-        impl.UnknownElement += X_UnknownElement;
+        impl.UnknownNode += Impl_UnknownNode;
+        impl.UnknownElement += Impl_UnknownElement;
         var retVal = new XmlPlainSerializer(impl);
         if (allowCache) {
             _staticSerializer[t] = retVal;
@@ -149,18 +148,18 @@ public static class XmlSerializationManager {
         if (!_extraTypes.TryGetValue(t, out var extraTypes)) {
             extraTypes = new System.Collections.Generic.HashSet<Type>();
         }
-        var retVal = new XmlCallbackSerializer(t, extraTypes.Union(_xtraTypes).ToArray());
+        var retVal = new XmlCallbackSerializer(t, extraTypes.Union(_registeredExtraTypes).ToArray());
         retVal = retVal.WithOptions(null);
         return retVal;
     }
 
 
-    private static void X_UnknownNode(object sender, XmlNodeEventArgs e) {
+    private static void Impl_UnknownNode(object sender, XmlNodeEventArgs e) {
         logger.Warn($"Unknown Node {e.LocalName} {e.Name} for {e.ObjectBeingDeserialized}");
         logger.Warn(e.Text);
     }
 
-    private static void X_UnknownElement(object sender, XmlElementEventArgs e) {
+    private static void Impl_UnknownElement(object sender, XmlElementEventArgs e) {
         logger.Warn($"Unknown Element {e.Element.LocalName} {e.Element.Name} for {e.ObjectBeingDeserialized}");
         logger.Warn(e.Element.OuterXml);
     }

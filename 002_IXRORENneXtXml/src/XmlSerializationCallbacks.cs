@@ -13,7 +13,7 @@ namespace IXROREN.neXt.Xml
     public class XmlSerializationCallbackBase
     {
         // one walk at a time on each thread: a cached serializer is shared between threads
-        [ThreadStatic] static HashSet<object> allreadyVisited;
+        [ThreadStatic] static HashSet<object> alreadyVisited;
 
         /// <summary>
         /// Check for before serialization callbacks and call them if required
@@ -28,10 +28,10 @@ namespace IXROREN.neXt.Xml
 
             if(parent == null)
             {
-                allreadyVisited = new HashSet<object>();
+                alreadyVisited = new HashSet<object>();
             }
 
-            if (allreadyVisited.Contains(deserializedObject))
+            if (alreadyVisited.Contains(deserializedObject))
             {
                 return;
             }
@@ -41,7 +41,7 @@ namespace IXROREN.neXt.Xml
                 ((IXmlBeforeSerializationCallBack)(deserializedObject)).OnBeforeSerializing(this, parent);
             }
 
-            allreadyVisited.Add(deserializedObject);
+            alreadyVisited.Add(deserializedObject);
 
             foreach (PropertyInfo prop in deserializedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -103,10 +103,10 @@ namespace IXROREN.neXt.Xml
 
             if (parent == null)
             {
-                allreadyVisited = new HashSet<object>();
+                alreadyVisited = new HashSet<object>();
             }
 
-            if (allreadyVisited.Contains(deserializedObject))
+            if (alreadyVisited.Contains(deserializedObject))
             {
                 return;
             }
@@ -116,7 +116,7 @@ namespace IXROREN.neXt.Xml
                 ((IXmlAfterSerializationCallBack)(deserializedObject)).OnAfterSerializing(this, parent);
             }
 
-            allreadyVisited.Add(deserializedObject);
+            alreadyVisited.Add(deserializedObject);
 
             foreach (PropertyInfo prop in deserializedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -169,10 +169,10 @@ namespace IXROREN.neXt.Xml
 
             if (parent == null)
             {
-                allreadyVisited = new HashSet<object>();
+                alreadyVisited = new HashSet<object>();
             }
 
-            if (allreadyVisited.Contains(deserializedObject))
+            if (alreadyVisited.Contains(deserializedObject))
             {
                 return;
             }
@@ -182,7 +182,7 @@ namespace IXROREN.neXt.Xml
                 ((IXmlDeserializationCallBack)(deserializedObject)).OnDeserialized(this, parent);
             }
 
-            allreadyVisited.Add(deserializedObject);
+            alreadyVisited.Add(deserializedObject);
 
             foreach (PropertyInfo prop in deserializedObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
