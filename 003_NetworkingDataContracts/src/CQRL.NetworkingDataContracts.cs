@@ -1,11 +1,5 @@
 namespace NetworkingDataContracts
 {
-    using Microsoft.CSharp;
-    using System.Runtime.Versioning;
-    using NetworkingDataContracts.GamePlugin;
-    using NetworkingDataContracts.vFIP;
-    using IXROREN.neXt.Interfaces;
-
     public interface INetworkEventObj
     {
         object DataObject { get; }

@@ -1,11 +1,8 @@
 namespace NetworkingDataContracts.GamePlugin
 {
     using System;
-    using System.Runtime.CompilerServices;
-    using System.Diagnostics.CodeAnalysis;
     using IXROREN.neXt.Interfaces;
     using IXROREN.neXt.Interfaces.Events;
-    using NetworkingDataContracts.vFIP;
 
     public enum GamePluginTypeID
     {

@@ -33,7 +33,7 @@ namespace NetworkingDataContracts.GamePlugin
             using (BinaryWriter bw = new BinaryWriter(outputStream, Encoding.UTF8, leaveOpen: true))
             {
                 bw.Write(BatchID.ToString());
-                bw.Write(Values); ;
+                bw.Write(Values);
             }
         }
     }

@@ -1,10 +1,5 @@
 namespace NetworkingDataContracts.vFIP
 {
-    using Microsoft.CSharp;
-    using IXROREN.neXt.Interfaces;
-    using IXROREN.neXt.Interfaces.Events;
-    using System.Runtime.Versioning;
-
     public enum VirtualDeviceType
     {
         UNKNOWN = 0,
