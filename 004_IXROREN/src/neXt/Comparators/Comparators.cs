@@ -86,15 +86,15 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testVal)
         {
-            int result = compareValueLeft.CompareTo(testVal);
-            int result2 = compareValueRight.CompareTo(testVal);
+            int leftResult = compareValueLeft.CompareTo(testVal);
+            int rightResult = compareValueRight.CompareTo(testVal);
             if (compareValueLeft.CompareTo(compareValueRight)>=0)
             {
-                return result>=0 && result2 <= 0;
+                return leftResult>=0 && rightResult <= 0;
             }
             else
             {
-                return result <= 0 && result2>=0;
+                return leftResult <= 0 && rightResult>=0;
             }
         }
     }
@@ -103,9 +103,9 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testValue)
         {
-            ulong num = Convert.ToUInt64(compareValueLeft);
-            ulong num2 = Convert.ToUInt64(testValue);
-            return (num & num2) != 0;
+            ulong mask = Convert.ToUInt64(compareValueLeft);
+            ulong bits = Convert.ToUInt64(testValue);
+            return (mask & bits) != 0;
         }
     }
 
@@ -113,9 +113,9 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testValue)
         {
-            ulong num = Convert.ToUInt64(compareValueLeft);
-            ulong num2 = Convert.ToUInt64(testValue);
-            return (num & num2) == num;
+            ulong mask = Convert.ToUInt64(compareValueLeft);
+            ulong bits = Convert.ToUInt64(testValue);
+            return (mask & bits) == mask;
         }
     }
 
@@ -123,9 +123,9 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testValue)
         {
-            ulong num = 1ul << Convert.ToInt32(compareValueLeft);
-            ulong num2 = Convert.ToUInt64(testValue);
-            return (num & num2) == num;
+            ulong mask = 1ul << Convert.ToInt32(compareValueLeft);
+            ulong bits = Convert.ToUInt64(testValue);
+            return (mask & bits) == mask;
         }
     }
 
@@ -133,9 +133,9 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testValue)
         {
-            ulong num = 1ul << Convert.ToInt32(compareValueLeft);
-            ulong num2 = Convert.ToUInt64(testValue);
-            return (num & num2) != num;
+            ulong mask = 1ul << Convert.ToInt32(compareValueLeft);
+            ulong bits = Convert.ToUInt64(testValue);
+            return (mask & bits) != mask;
         }
     }
 
@@ -143,9 +143,9 @@ namespace IXROREN.neXt.Comparators
     {
         protected override bool DoesMatchImpl(IComparable testValue)
         {
-            ulong num = Convert.ToUInt64(compareValueLeft);
-            ulong num2 = Convert.ToUInt64(testValue);
-            return !((num & num2) == num);
+            ulong mask = Convert.ToUInt64(compareValueLeft);
+            ulong bits = Convert.ToUInt64(testValue);
+            return !((mask & bits) == mask);
         }
     }
 

@@ -30,7 +30,7 @@ namespace IXROREN.neXt.Interfaces.Extension
 
         public void FixUp()
         {
-            var Indexes = new List<string>();
+            var indexes = new List<string>();
             if (string.IsNullOrEmpty(this.In))
             {
                 InputValues = new List<string>();
@@ -38,29 +38,29 @@ namespace IXROREN.neXt.Interfaces.Extension
             else
             {
 
-                var InsTemp = In.Split(',');
+                var inputs = In.Split(',');
                 var pureVals = this.InputValueDatas;
-                var intempFin = new List<string>();
-                foreach (var InTemp in InsTemp)
+                var expandedInputs = new List<string>();
+                foreach (var input in inputs)
                 {
                     if (pureVals.Count > 0)
                     {
-                        foreach (var PV in pureVals)
+                        foreach (var value in pureVals)
                         {
-                            intempFin.Add(InTemp.Replace("$", PV));
+                            expandedInputs.Add(input.Replace("$", value));
                         }
                     }
-                    else { intempFin.Add(InTemp); }
-                    Indexes.Add(InTemp.Replace("$", ""));
+                    else { expandedInputs.Add(input); }
+                    indexes.Add(input.Replace("$", ""));
                 }
-                InputValues = intempFin;
+                InputValues = expandedInputs;
             }
             if (!string.IsNullOrEmpty(MappingExpression))
             {
                 // from the last index down, so that $1 is not replaced inside $10
-                for (int index = Indexes.Count - 1; index >= 0; index--)
+                for (int index = indexes.Count - 1; index >= 0; index--)
                 {
-                    MappingExpression = MappingExpression.Replace("$" + index.ToString(), Indexes[index]);
+                    MappingExpression = MappingExpression.Replace("$" + index.ToString(), indexes[index]);
                 }
                 Mapping = EventSystem.CreateExpression(MappingExpression.Replace("{TAG}", Tag));
             }
