@@ -64,7 +64,7 @@ namespace Loupedeck.IXRORENPlugin
         private System.Threading.Tasks.Task sdkRunnerTask;
         private System.Threading.Tasks.Task sdkUpdateTask;
         private System.Threading.CancellationTokenSource cancelSource;
-        private string _IXRORENUrl = "ws://{0]:{1}/serialapi/73446714-7667-4062-88CA-D68920921DB9/LOUPEDECK/{2}";
+        private string _IXRORENUrl = "ws://{0}:{1}/serialapi/73446714-7667-4062-88CA-D68920921DB9/LOUPEDECK/{2}";
         /// <summary>
         /// Tags whose image changed and still need a redraw. Duplicates collapse, so a tag updated
         /// several times before the next pass is redrawn once.
@@ -96,8 +96,7 @@ namespace Loupedeck.IXRORENPlugin
         public override Boolean HasNoApplication => true;
 
         // This method is called when the plugin is loaded during the Loupedeck service start-up.
-        public override void
-        Load()
+        public override void Load()
         {
             // Any failure here is only logged. If it happens before the loops start, the plugin
             // stays loaded with no connection attempts.
@@ -176,9 +175,9 @@ namespace Loupedeck.IXRORENPlugin
                 lock (loupeLock)
                 {
                     _ButtonImages.Clear();
-                    foreach (var v in _ButtonImageMap.Values)
+                    foreach (var registration in _ButtonImageMap.Values)
                     {
-                        v.ImageActionCallback?.RaiseImageChanged(Interlocked.Read(ref v.CurrentImageId));
+                        registration.ImageActionCallback?.RaiseImageChanged(Interlocked.Read(ref registration.CurrentImageId));
                     }
                 }
             }
@@ -202,7 +201,7 @@ namespace Loupedeck.IXRORENPlugin
                         {
                             OnPluginStatusChanged(Loupedeck.PluginStatus.Error, "No Connection to IXROREN.neXt");
                             PluginLog.Debug("Trying to connect to IXROREN.neXt");
-                            IXRORENConnectSocket.ConnectAsync(string.Format("ws://{0}:{1}/serialapi/73446714-7667-4062-88CA-D68920921DB9/LOUPEDECK/{2}", pluginConfiguration.IxrorenRemoteName, pluginConfiguration.IxrorenRemotePort, pluginConfiguration.IxrorenRemoteInstance), sdkCancel).Wait(sdkCancel);
+                            IXRORENConnectSocket.ConnectAsync(string.Format(_IXRORENUrl, pluginConfiguration.IxrorenRemoteName, pluginConfiguration.IxrorenRemotePort, pluginConfiguration.IxrorenRemoteInstance), sdkCancel).Wait(sdkCancel);
                             var queryPages = new IXROREN.Interfaces.Remote.RemoteQueryPages { Id = 1 };
                             SendRemoteEvent(queryPages);
                             PluginLog.Info("Conection established");
@@ -230,31 +229,29 @@ namespace Loupedeck.IXRORENPlugin
         {
             try
             {
-                int i = 0;
                 var sdkCancel = cancelSource.Token;
                 TimeSpan updateTimeout = TimeSpan.FromMilliseconds(100);
                 while (!sdkCancel.IsCancellationRequested)
                 {
                     try
                     {
-                        i++;
                         // Count comes from the set, which always matches the queue because both
                         // change together under one lock.
                         while (updateQueue.Count > 0 && !sdkCancel.IsCancellationRequested)
                         {
-                            var s = updateQueue.Dequeue();
-                            if (_ButtonImageMap.TryGetValue(s, out var imageMapClass))
+                            var tag = updateQueue.Dequeue();
+                            if (_ButtonImageMap.TryGetValue(tag, out var registration))
                             {
-                                PluginLog.Info($"ImageUpdate {s} {imageMapClass.CurrentImageId} {DateTime.Now - imageMapClass.LastUpdate} {DateTime.Now - imageMapClass.LastUpdateRequest}");
-                                imageMapClass.LastUpdateRequest = DateTime.Now;
-                                imageMapClass.ImageActionCallback.RaiseImageChanged(Interlocked.Read(ref imageMapClass.CurrentImageId));
+                                PluginLog.Info($"ImageUpdate {tag} {registration.CurrentImageId} {DateTime.Now - registration.LastUpdate} {DateTime.Now - registration.LastUpdateRequest}");
+                                registration.LastUpdateRequest = DateTime.Now;
+                                registration.ImageActionCallback.RaiseImageChanged(Interlocked.Read(ref registration.CurrentImageId));
                                 // IsDirty clears once the action has fetched its new image. On
                                 // timeout the tag is queued again, so this same inner loop retries
                                 // it right away until the loop is cancelled.
-                                if (!SpinWait.SpinUntil(() => !imageMapClass.ImageActionCallback.IsDirty, 1000))
+                                if (!SpinWait.SpinUntil(() => !registration.ImageActionCallback.IsDirty, 1000))
                                 {
-                                    PluginLog.Error("Timeout in ImageUpdate for " + s);
-                                    updateQueue.Enqueue(s);
+                                    PluginLog.Error("Timeout in ImageUpdate for " + tag);
+                                    updateQueue.Enqueue(tag);
                                 }
                             }
                         }
@@ -310,13 +307,13 @@ namespace Loupedeck.IXRORENPlugin
                                 // update the id, then queue the redraw. This way the redraw
                                 // fetches the data just stored.
                                 _ButtonImages[imageData.Tag] = imageData;
-                                _ButtonImageCache.TryRemove(imageData.Tag, out var n);
+                                _ButtonImageCache.TryRemove(imageData.Tag, out _);
                                 // Unregistered tags still have their data stored and queued, but
                                 // the redraw loop skips them.
-                                if (_ButtonImageMap.TryGetValue(imageData.Tag, out var r))
+                                if (_ButtonImageMap.TryGetValue(imageData.Tag, out var registration))
                                 {
-                                    Interlocked.Exchange(ref r.CurrentImageId, imageData.Id);
-                                    r.LastUpdate = DateTime.Now;
+                                    Interlocked.Exchange(ref registration.CurrentImageId, imageData.Id);
+                                    registration.LastUpdate = DateTime.Now;
                                 }
                                 updateQueue.Enqueue(imageData.Tag);
                             }
@@ -325,7 +322,7 @@ namespace Loupedeck.IXRORENPlugin
                     case "RemoteQueryPages":
                         if (JsonHelpers.TryDeserializeAnyObject<IXROREN.Interfaces.Remote.RemoteQueryPages>(e, out var remoteQueryPages) && remoteQueryPages.QueryResults != null)
                         {
-                            PluginLog.Verbose($"{remoteQueryPages.ToString()}");
+                            PluginLog.Verbose(remoteQueryPages.ToString());
                         }
                         break;
                     default:

@@ -1,5 +1,3 @@
-using System;
-
 namespace Loupedeck.IXRORENPlugin.Actions
 {
     using System;
@@ -11,8 +9,7 @@ namespace Loupedeck.IXRORENPlugin.Actions
             // Registers Button 1 to Button 7 under the tags LPDB_1 to LPDB_7.
             for (int i = 1; i < 8; i++)
             {
-                var b = $"LPDB_{i}";
-                this.AddParameter(b, $"Button {i}", "Buttons");
+                this.AddParameter($"LPDB_{i}", $"Button {i}", "Buttons");
             }
         }
         /// <summary>

@@ -33,12 +33,12 @@ namespace Loupedeck.IXRORENPlugin.Actions
         {
             // Zero clicks count as clockwise. The signed count is sent as well, so -3 gives
             // TUNER_COUNTERCLOCKWISE with -3.
-            string e = "TUNER_CLOCKWISE";
+            string trigger = "TUNER_CLOCKWISE";
             if (encoderEvent.Clicks < 0)
             {
-                e = "TUNER_COUNTERCLOCKWISE";
+                trigger = "TUNER_COUNTERCLOCKWISE";
             }
-            IXRORENPlugin.SendRemoteEvent(new RemoteEvent(EncoderID, e, encoderEvent.Clicks));
+            IXRORENPlugin.SendRemoteEvent(new RemoteEvent(EncoderID, trigger, encoderEvent.Clicks));
             PluginLog.Verbose($"ProcessEncoderEvent {EncoderID} {encoderEvent.Clicks}");
             return true;
         }

@@ -10,9 +10,7 @@ namespace Loupedeck.IXRORENPlugin.Actions
             {
                 for (int y = 1; y < 4; y++)
                 {
-                    var e = $"LPDE_{x}_{y}";
-                    var f = e;
-                    this.AddParameter(f, $"{(x == 1 ? "Left" : "Right")} Encoder {y} Press", "Encoders");
+                    this.AddParameter($"LPDE_{x}_{y}", $"{(x == 1 ? "Left" : "Right")} Encoder {y} Press", "Encoders");
                 }
             }
         }

@@ -18,13 +18,13 @@ namespace Loupedeck.IXRORENPlugin.Actions
             switch (buttonEvent.EventType)
             {
                 case DeviceButtonEventType.Press:
-                    IXRORENPlugin.SendRemoteEvent(new RemoteStateEvent(actionParameter, Convert.ToSByte(true)));
+                    IXRORENPlugin.SendRemoteEvent(new RemoteStateEvent(actionParameter, 1));
                     break;
                 case DeviceButtonEventType.LongPressRepeated:
                     IXRORENPlugin.SendRemoteEvent(new RemoteEvent(actionParameter, "PRESSREPEAT"));
                     break;
                 case DeviceButtonEventType.Release:
-                    IXRORENPlugin.SendRemoteEvent(new RemoteStateEvent(actionParameter, Convert.ToSByte(false)));
+                    IXRORENPlugin.SendRemoteEvent(new RemoteStateEvent(actionParameter, 0));
                     break;
             }
             PluginLog.Verbose($"ProcessButtonEvent2 {this.GetType().Name} {actionParameter} {buttonEvent.DeviceId} {buttonEvent.ControlId} {buttonEvent.EventType}");
@@ -34,7 +34,7 @@ namespace Loupedeck.IXRORENPlugin.Actions
         {
             PluginLog.Verbose($"GetCommandImage3 {actionParameter} {imageSize}");
             // The image is fetched on every call, with no per-size cache.
-            return IXRORENPlugin.GetButtonImage(actionParameter, out var image);
+            return IXRORENPlugin.GetButtonImage(actionParameter, out _);
         }
     }
 }

@@ -2,8 +2,6 @@ namespace Loupedeck.IXRORENPlugin.Actions
 {
     using System;
     using System.Collections.Concurrent;
-    using System.Reflection.Emit;
-    using System.Runtime.CompilerServices;
 
     using IXROREN.Interfaces.Remote;
     using IXROREN.neXt.Interfaces;
@@ -83,32 +81,31 @@ namespace Loupedeck.IXRORENPlugin.Actions
                     }
 
                     if (Math.Abs(touchEvent.DeltaX) > 10)
+                    {
+                        _LastSwipeTick = touchEvent.TimeStamp;
+
+                        var newDir = touchEvent.DeltaX > 0 ? SwipeDirection.RIGHT : SwipeDirection.LEFT;
+
+                        if (newDir != _LastSwipeDirection)
                         {
-                            _LastSwipeTick = touchEvent.TimeStamp;
-
-                            var newDir = touchEvent.DeltaX > 0 ? SwipeDirection.RIGHT : SwipeDirection.LEFT;
-
-                            if (newDir != _LastSwipeDirection)
-                            {
-                                _LastSwipeDirection = newDir;
-                                IXRORENPlugin.SendRemoteEvent(new RemoteEvent(ButtonID, "SWIPE_" + (touchEvent.DeltaX > 0 ? "RIGHT" : "LEFT")));
-                                IXRORENPlugin.SendRemoteEvent(new RemoteEvent("LPDB_G", "SWIPE_" + (touchEvent.DeltaX > 0 ? "RIGHT" : "LEFT")));
-                            }
+                            _LastSwipeDirection = newDir;
+                            IXRORENPlugin.SendRemoteEvent(new RemoteEvent(ButtonID, "SWIPE_" + (touchEvent.DeltaX > 0 ? "RIGHT" : "LEFT")));
+                            IXRORENPlugin.SendRemoteEvent(new RemoteEvent("LPDB_G", "SWIPE_" + (touchEvent.DeltaX > 0 ? "RIGHT" : "LEFT")));
                         }
-                        else
-                        if (Math.Abs(touchEvent.DeltaY) > 10)
+                    }
+                    else if (Math.Abs(touchEvent.DeltaY) > 10)
+                    {
+                        _LastSwipeTick = touchEvent.TimeStamp;
+
+                        var newDir = touchEvent.DeltaY < 0 ? SwipeDirection.UP : SwipeDirection.DOWN;
+
+                        if (newDir != _LastSwipeDirection)
                         {
-                            _LastSwipeTick = touchEvent.TimeStamp;
-
-                            var newDir = touchEvent.DeltaY < 0 ? SwipeDirection.UP : SwipeDirection.DOWN;
-
-                            if (newDir != _LastSwipeDirection)
-                            {
-                                _LastSwipeDirection = newDir;
-                                IXRORENPlugin.SendRemoteEvent(new RemoteEvent(ButtonID, "SWIPE_" + (touchEvent.DeltaY < 0 ? "UP" : "DOWN")));
-                                IXRORENPlugin.SendRemoteEvent(new RemoteEvent("LPDB_G", "SWIPE_" + (touchEvent.DeltaY < 0 ? "UP" : "DOWN")));
-                            }
+                            _LastSwipeDirection = newDir;
+                            IXRORENPlugin.SendRemoteEvent(new RemoteEvent(ButtonID, "SWIPE_" + (touchEvent.DeltaY < 0 ? "UP" : "DOWN")));
+                            IXRORENPlugin.SendRemoteEvent(new RemoteEvent("LPDB_G", "SWIPE_" + (touchEvent.DeltaY < 0 ? "UP" : "DOWN")));
                         }
+                    }
                     break;
                 case DeviceTouchEventType.DoubleTap:
                     IXRORENPlugin.SendRemoteEvent(new RemoteEvent(ButtonID, "DOUBLETAP"));
@@ -125,19 +122,19 @@ namespace Loupedeck.IXRORENPlugin.Actions
 
         protected override BitmapImage GetCommandImage(string actionParameter, PluginImageSize imageSize)
         {
-            BitmapImage BI;
-            if (NeedNewImage || !_Images.TryGetValue(imageSize, out BI))
+            BitmapImage bitmapImage;
+            if (NeedNewImage || !_Images.TryGetValue(imageSize, out bitmapImage))
             {
-                BitmapImage newBI = IXRORENPlugin.GetButtonImage(ButtonID, out long id);
-                PluginLog.Info($"GetCommandImage TouchButton {ButtonID} {imageSize} {newBI.IsValid()} {id}");
-                _Images[imageSize] = newBI;
+                BitmapImage image = IXRORENPlugin.GetButtonImage(ButtonID, out long id);
+                PluginLog.Info($"GetCommandImage TouchButton {ButtonID} {imageSize} {image.IsValid()} {id}");
+                _Images[imageSize] = image;
                 NeedNewImage.Value = false;
 
-                return BitmapImage.FromImageBase(newBI);
+                return BitmapImage.FromImageBase(image);
             }
             else
             {
-                return BitmapImage.FromImageBase(BI);
+                return BitmapImage.FromImageBase(bitmapImage);
             }
         }
 
